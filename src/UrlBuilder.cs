@@ -150,8 +150,8 @@ namespace DTicketScannerCE
                 return false;
             }
 
-            return RemoveRefreshToken(url.ToLower()) ==
-                   RemoveRefreshToken(BuildLoginUrl()).ToLower();
+            return RemoveParameter(RemoveRefreshToken(url.ToLower()), "&Guid=") ==
+                   RemoveParameter(RemoveRefreshToken(BuildLoginUrl()).ToLower(), "&Guid=");
         }
         #region private
 
@@ -172,7 +172,18 @@ namespace DTicketScannerCE
         /// <returns>除去後のURL</returns>
         private string RemoveRefreshToken(string url)
         {
-            int index = url.LastIndexOf("&refreshToken=", StringComparison.InvariantCultureIgnoreCase);
+            return RemoveParameter(url, "&refreshToken=");
+        }
+
+        /// <summary>
+        /// URLからパラメータ以降を除去.
+        /// </summary>
+        /// <param name="url">パラメータが存在するURL</param>
+        /// <param name="parameter">除去するパラメータ</param>
+        /// <returns>除去後のURL</returns>
+        private string RemoveParameter(string url, string parameter)
+        {
+            int index = url.LastIndexOf(parameter, StringComparison.InvariantCultureIgnoreCase);
             if (index < 0)
             {
                 return url;

@@ -9,23 +9,9 @@ namespace DTicketScannerCE.Devices.Honeywell {
     /// </summary>
     public class Dolphin60sScanner : IScanner {
         /// <summary>
-        /// Scanned evevt義デリゲート.
+        /// コードを読み取ったときのイベント.
         /// </summary>
-        private event ScannedEventHandler Scanned_;
-
-        public event ScannedEventHandler Scanned {
-            [System.Runtime.CompilerServices.MethodImpl(
-             System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            add {
-                this.Scanned_ += value;
-            }
-            [System.Runtime.CompilerServices.MethodImpl(
-             System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            remove {
-                this.Scanned_ -= value;
-            }
-
-        }
+        public event ScannedEventHandler Scanned;
 
         /// <summary>
         /// オーナーフォーム.
@@ -93,8 +79,8 @@ namespace DTicketScannerCE.Devices.Honeywell {
             this.Code_.Length = 0;
             string mode = Modes.String(this.Mode_);
             this.Mode_ = Mode.IN;
-            if (this.Scanned_ != null) {
-                this.Scanned_(code, mode);
+            if (this.Scanned != null) {
+                this.Scanned(code, mode);
             }
         }
 
