@@ -82,6 +82,10 @@ namespace DTicketScannerCE.Devices.Honeywell {
             if (this.Scanned != null) {
                 this.Scanned(code, mode);
             }
+            // メッセージボックスなどが閉じた後も、スキャンウェッジの入力がオーナーフォームに届くようにします.
+            if (this.Owner_ != null) {
+                this.Owner_.Focus();
+            }
         }
 
         /// <summary>
