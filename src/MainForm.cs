@@ -30,8 +30,7 @@ namespace DTicketScannerCE {
 
             // 必要ならユーザ設定画面を表示し、終了ボタンならアプリケーションを終了します.
             if (ShowSplashScreen(false) == false) {
-                Application.Exit();
-                return;
+                Environment.Exit(0);
             }
             this.Settings_ = new Settings();
 

@@ -67,7 +67,7 @@ namespace DTicketScannerCE {
             // @see http://msdn.microsoft.com/library/cc272336
             using (RegistryKey subkey = Registry.LocalMachine.OpenSubKey(
                 @"Software\Microsoft\Windows\CurrentVersion\Internet Settings\Zones\3", true)) {
-                subkey.DeleteValue("1601", true);
+                subkey.DeleteValue("1601", false);
                 subkey.SetValue("1601", 0, RegistryValueKind.DWord);
             }
         }

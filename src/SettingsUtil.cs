@@ -266,10 +266,10 @@ namespace DTicketScannerCE
                         this.Settings_.SetCheckType(CheckType.PostValidationVerification);
                         break;
                     case "200":
-                        this.Settings_.SetCheckType(CheckType.InfoSeasonTicketOrCard);
+                        this.Settings_.SetCheckType(CheckType.DrinkValidation);
                         break;
                     case "500":
-                        this.Settings_.SetCheckType(CheckType.DrinkValidation);
+                        this.Settings_.SetCheckType(CheckType.InfoSeasonTicketOrCard);
                         break;
                 }
             }

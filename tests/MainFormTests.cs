@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using DTicketScannerCE.Devices;
+using Microsoft.Win32;
 using Xunit;
 
 namespace DTicketScannerCE.Tests
@@ -115,6 +116,17 @@ namespace DTicketScannerCE.Tests
 					Wedge.Type(Main, "T400");
 				},
 				() => Assert.Equal(new[] { lockedWhileLoading, false }, Locked));
+		}
+
+		[Fact]
+		public void TweakWritesTheZoneValueAlsoWhereItIsMissing()
+		{
+			const string Zone = @"Software\Microsoft\Windows\CurrentVersion\Internet Settings\Zones\3";
+			using (RegistryKey Key = Registry.LocalMachine.CreateSubKey(Zone))
+				Key.DeleteValue("1601", false);
+			Platform.Tweak();
+			using (RegistryKey Key = Registry.LocalMachine.OpenSubKey(Zone))
+				Assert.Equal(0, Key.GetValue("1601"));
 		}
 
 		[Fact]

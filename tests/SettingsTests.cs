@@ -148,7 +148,7 @@ namespace DTicketScannerCE.Tests
 			Assert.Equal("listed.example", Loaded.GetHostName());
 			Assert.True(Loaded.GetLocking());
 			Assert.False(Loaded.GetFiscal());
-			Assert.Equal(CheckType.DrinkValidation, Loaded.GetCheckType());
+			Assert.Equal(CheckType.InfoSeasonTicketOrCard, Loaded.GetCheckType());
 			Assert.Equal("G3", Loaded.GetGateCodes());
 
 			Loaded.DeleteAll();

@@ -10,8 +10,8 @@ namespace DTicketScannerCE
 		Validation = 1,
 		PreValidationVerification = 10,
 		PostValidationVerification = 100,
-		InfoSeasonTicketOrCard = 200,
-		DrinkValidation = 500
+		DrinkValidation = 200,
+		InfoSeasonTicketOrCard = 500
 	}
 
 	public static class Mmtimer
