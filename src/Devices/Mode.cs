@@ -1,0 +1,8 @@
+namespace DTicketScannerCE.Devices
+{
+	public enum Mode
+	{
+		IN = 10,
+		OUT = 20
+	}
+}
