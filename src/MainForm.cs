@@ -107,7 +107,7 @@ namespace DTicketScannerCE {
         }
 
         /// <summary>
-        /// 終了時にスキャナをクリーンアップます.
+        /// 終了時にスキャナをクリーンアップします.
         /// </summary>
         protected void MainForm_Closed(Object sender, EventArgs e) {
             if (this.Scanner_ == null) {

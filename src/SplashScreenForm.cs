@@ -75,7 +75,7 @@ namespace DTicketScannerCE {
         /// 現在の IDisposable に使用されているすべてのリソースを解放します.
         /// </summary>
         public new void Dispose() {
-            this.RelaseScanner();
+            this.ReleaseScanner();
             base.Dispose();
         }
 
@@ -108,21 +108,21 @@ namespace DTicketScannerCE {
         }
 
         /// <summary>
-        /// 終了時に設定値とスキャナをクリーンアップます.
+        /// 終了時に設定値とスキャナをクリーンアップします.
         /// </summary>
         protected void SplashScreenForm_Closed(Object sender, EventArgs e) {
             SplashScreenForm_Closed(null);
         }
 
         /// <summary>
-        /// 終了時に設定値とスキャナをクリーンアップます.
+        /// 終了時に設定値とスキャナをクリーンアップします.
         /// </summary>
         protected void SplashScreenForm_Closed(Object state) {
             if (state != null) {
                 System.Threading.Timer timer = (System.Threading.Timer)state;
                 timer.Dispose();
             }
-            this.RelaseScanner();
+            this.ReleaseScanner();
         }
 
         private void InitializeScanner() {
@@ -131,7 +131,7 @@ namespace DTicketScannerCE {
             this.Scanner_.Unlock();
         }
 
-        private void RelaseScanner() {
+        private void ReleaseScanner() {
             if (this.Scanner_ == null) {
                 return;
             }

@@ -87,10 +87,10 @@ namespace DTicketScannerCE
         /// <returns>Location選択用URL</returns>
         public String BuildLocationChoiceUrl()
         {
-            const String url_format = "http://{0}/ca/index_mobile.aspx?ConfigLoginName={1}&ConfigFiscality={2}&ConfigCheckType={3}&ConfigGateCode={4}&Action=SelectLocation";
+            const String uriFormat = "http://{0}/ca/index_mobile.aspx?ConfigLoginName={1}&ConfigFiscality={2}&ConfigCheckType={3}&ConfigGateCode={4}&Action=SelectLocation";
 
             String url = String.Format(
-                url_format, this.HostName_, this.LoginName_, this.Fiscality_, this.CheckType_, this.GateCode_);
+                uriFormat, this.HostName_, this.LoginName_, this.Fiscality_, this.CheckType_, this.GateCode_);
 
             return AddGuid(AddDeviceId(url));
         }

@@ -5,7 +5,7 @@ namespace DTicketScannerCE.Devices.Datalogic {
 
     public class MemorX3Scanner : IScanner {
         /// <summary>
-        /// Scanned evevt義デリゲート.
+        /// Scanned event定義デリゲート.
         /// </summary>
         private event ScannedEventHandler Scanned_;
 
