@@ -1,6 +1,5 @@
 namespace DTicketScannerCE {
     using System;
-    using System.Collections.Generic;
     using System.Windows.Forms;
     using System.Threading;
     using DTicketScannerCE.Devices;
@@ -192,7 +191,7 @@ namespace DTicketScannerCE {
             }
 
             // ここまで来れば、settingsArray_の内容は正しい書式になっている.
-            settingsArray = new List<String>(settingsArray_).ToArray();
+            settingsArray = settingsArray_;
             return SettingsValidationOutcome.Valid;
         }
 

@@ -19,7 +19,7 @@ namespace DTicketScannerCE
 		public Settings()
 		{
 			// Crea il percorso di memorizzazione delle impostazioni su memoria flash.
-			StorePath_ = string.Format(@"{0}\Gostec\DTSCE\Settings", @"\IPSM");
+			StorePath_ = string.Format(@"{0}\Gostec\DTSCE\Settings", Platform.SAFE_DIRECTORY);
 			if (Directory.Exists(StorePath_) == false)
 				Directory.CreateDirectory(StorePath_);
 			// Carica tutte le impostazioni.

@@ -74,8 +74,7 @@ namespace DTicketScannerCE
 			catch
 			{
 				IsBusy_ = false;
-				string Message = string.Format("Impossibile accedere all'url del controllo accessi. Si consiglia di verificare e correggere il nome di host tramite la scheda di configurazione.", url);
-				MessageBox.Show(Message);
+				MessageBox.Show("Impossibile accedere all'url del controllo accessi. Si consiglia di verificare e correggere il nome di host tramite la scheda di configurazione.");
 			}
 		}
 		void ShowMessage(string message)
